@@ -1,0 +1,8 @@
+using System;
+
+namespace Duende.IdentityServer.Stores.Storage;
+
+internal static class ApiResourceReferenceDso
+{
+    internal sealed record V1(Guid Id, string Name) : IEquatable<V1>;
+}
