@@ -11,6 +11,11 @@ internal sealed class SessionExpirationSubscriber : IOutboxSubscriber
 {
     private IServiceProvider _serviceProvider;
 
+    public SessionExpirationSubscriber(IServiceProvider serviceProvider)
+    {
+        _serviceProvider = serviceProvider;
+    }
+
     internal static readonly SubscriberName Name = SubscriberName.Create("SessionExpiration");
     public SubscriberName SubscriberName => Name;
     public bool IsEnabled =>
