@@ -4,5 +4,5 @@ namespace Duende.IdentityServer.Stores.Storage;
 
 internal static class ApiResourceReferenceDso
 {
-    internal sealed record V1(Guid Id, string Name) : IEquatable<V1>;
+    internal sealed record V1(Guid Id, string Name);
 }

@@ -6,5 +6,5 @@ internal static class ApiScopeReferenceDso
 {
     internal sealed record V1(
         Guid Id,
-        string Name) : IEquatable<V1>;
+        string Name);
 }
